@@ -239,7 +239,7 @@ public class GameUI : MonoBehaviour {
         goldText.GetComponent<Text>().text = balanceValue.ToString();
 	}
 
-	public void StartGoldAnimation(int gold, Action action){
+	public void StartGoldAnimation(int gold, Action action = null){
 		StartCoroutine (ShowGoldAnimation (gold, action));
 	}
 
