@@ -16,9 +16,14 @@ namespace UnityEngine
         [NonSerialized] internal bool m_Destroyed;
         [NonSerialized] string m_Name = "";
 
+        /// <summary>A component's name is its object's.</summary>
         public string name
         {
-            get { return m_Name; }
+            get
+            {
+                Component c = this as Component;
+                return c != null && !ReferenceEquals(c.m_GameObject, null) ? c.m_GameObject.name : m_Name;
+            }
             set { m_Name = value; }
         }
 
@@ -169,7 +174,6 @@ namespace UnityEngine
         {
             Component comp = (Component)Activator.CreateInstance(type, true);
             comp.m_GameObject = this;
-            comp.name = name;
             m_Components.Add(comp);
             MonoBehaviour mb = comp as MonoBehaviour;
             if (mb != null)
