@@ -689,7 +689,10 @@ public class GameScene : MonoBehaviour
     IEnumerator checkEndLine()
     {
         yield return new WaitForSeconds(2f);
-        failLine.GetComponent<FailLine>().GetStayState();
+        if (failLine.GetComponent<FailLine>().GetStayState())
+        {
+            FailGame();
+        }
     }
 
 

@@ -46,9 +46,9 @@ public class PlayerGuide : MonoBehaviour
                 }
             }
         }
-        // Touch is checked as well as mouse; on devices that map a touch to a mouse click, one tap
-        // may run both branches in the same frame.
-        if (Input.touchCount > 0 && Input.touches[0].phase == TouchPhase.Began)
+        // Touch is checked when the mouse is not; on devices that map a touch to a mouse click,
+        // one tap still runs one branch, so guide 2 shows tip2 before a second tap closes it.
+        else if (Input.touchCount > 0 && Input.touches[0].phase == TouchPhase.Began)
         {
             if (guideIndex != 2)
             {

@@ -304,9 +304,10 @@ public class UIManager : MonoBehaviour
         else
         {
             // Prob is treated as a fraction in 0..1. For example, 0.3 gives 30 of the 100 integer
-            // rolls (0..29) taking this branch.
+            // rolls (0..29) taking this branch. A world with every item collected always takes it,
+            // so its pick turns into gold.
             float pb = GameData.mInstance.getEggInfoWithID(index).Prob;
-            if (Random.Range(0, 100) < pb * 100)
+            if (Random.Range(0, 100) < pb * 100 || !GameData.mInstance.lockCollections.Exists(id => GameData.mInstance.getCollecttionItem(id).RequireLv == GameData.mInstance.GetCurrWorld()))
             {
                 int currlevel = GameData.mInstance.GetCurrWorld();
                 List<CollectionProperty> collects = GameData.mInstance.collectionConfig;
@@ -333,8 +334,8 @@ public class UIManager : MonoBehaviour
                 int currlevel = GameData.mInstance.GetCurrWorld();
                 List<CollectionProperty> collects = GameData.mInstance.collectionConfig;
                 List<CollectionProperty> uncompleted = new List<CollectionProperty>();
-                // Only uncollected items of the current world. If none are left, uncompleted is
-                // empty and the index lookup throws.
+                // Only uncollected items of the current world; the branch above takes a world with
+                // none left.
                 uncompleted.AddRange(collects.FindAll(it => it.RequireLv == currlevel && GameData.mInstance.GetCollectItemState(it.Id) == 0));
                 int index1 = Random.Range(0, uncompleted.Count);
                 eggOpenPopup.GetComponent<EggOpen>().ShowOpenInfo(0, uncompleted[index1].Id);

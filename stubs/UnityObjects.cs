@@ -241,6 +241,19 @@ namespace UnityEngine
             return default(T);
         }
 
+        public T[] GetComponentsInChildren<T>()
+        {
+            List<T> list = new List<T>(GetComponents<T>());
+            foreach (Transform child in m_Transform.m_Children)
+            {
+                if (child.gameObject.activeInHierarchy)
+                {
+                    list.AddRange(child.gameObject.GetComponentsInChildren<T>());
+                }
+            }
+            return list.ToArray();
+        }
+
         public T GetComponentInParent<T>()
         {
             for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
@@ -272,6 +285,8 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
+
+        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
     }
 
     public class Behaviour : Component
