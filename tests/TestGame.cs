@@ -8,11 +8,16 @@ using Xunit;
 /// </summary>
 public static class TestGame
 {
-    public static void Start(bool android = false, string prefsFile = null)
+    /// <summary>A fresh scene; setup may save a state first, as a prefs file would hold it.</summary>
+    public static void Start(bool android = false, string prefsFile = null, System.Action setup = null)
     {
         Host.Reset();
         Host.Log = null;
         Host.PrefsFile = prefsFile;
+        if (setup != null)
+        {
+            setup();
+        }
         UnityEngine.Random.InitState(7);
         SceneBuilder.Build(android);
         Host.Frame(Host.FrameStep);
