@@ -231,6 +231,10 @@ public static class Program
         {
             line.Append(" sprite=").Append(image.sprite.name);
         }
+        if (image != null && !image.color.Equals(Color.white))
+        {
+            line.Append(" color=").Append(image.color);
+        }
         if (animation != null && animation.playing != null)
         {
             line.Append(" playing=").Append(animation.playing);

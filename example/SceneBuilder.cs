@@ -54,7 +54,9 @@ public static class SceneBuilder
         scene.ballsNode = Node("Balls", sceneNode);
         scene.guideLine = Node("GuideLine", sceneNode, 0, 100);
         scene.levelNode = Node("Levels", sceneNode);
-        GameObject clawRoot = Node("ClawRoot", sceneNode, 0, -960);
+        // The claw waits at 1830, above the screen, and shows at 1285, just above the held egg,
+        // so it never meets a new held egg on its way back up.
+        GameObject clawRoot = Node("ClawRoot", sceneNode, 0, -500);
         GameObject clawNode = Node("Claw", clawRoot, 0, 1830);
         Claw claw = clawNode.AddComponent<Claw>();
         claw.handL = Node("HandL", clawNode, -40, -60);
@@ -285,19 +287,20 @@ public static class SceneBuilder
     {
         GameObject root = Node(name, parent, x, y);
         Stick stick = root.AddComponent<Stick>();
-        stick.collectBtn = Node("CollectBtn", root, 0, -80);
-        stick.collectBtn.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 50);
-        stick.openTime = Label("OpenTime", stick.collectBtn, 0, 0, "");
         stick.lockObject = Picture("Lock", root, 0, 0, "lock").gameObject;
+        // The countdown, finish mark and open label belong to the egg, so an empty slot shows none.
         stick.eggObject = Node("Egg", root);
         stick.eggObject.SetActive(false);
         Anim(stick.eggObject, "hatchLoop", "hatchFinish");
         stick.eggImage = Picture("EggImage", stick.eggObject, 0, 0, null).gameObject;
-        stick.finishImage = Picture("Finish", root, 0, 0, "finish").gameObject;
+        stick.collectBtn = Node("CollectBtn", stick.eggObject, 0, -80);
+        stick.collectBtn.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 50);
+        stick.openTime = Label("OpenTime", stick.collectBtn, 0, 0, "");
+        stick.finishImage = Picture("Finish", stick.eggObject, 0, 0, "finish").gameObject;
         stick.finishImage.SetActive(false);
-        stick.timeObject = Node("Time", root, 0, -80);
+        stick.timeObject = Node("Time", stick.eggObject, 0, -80);
         stick.timeObject.SetActive(false);
-        stick.openObject = Label("Open", root, 0, -80, "打开").gameObject;
+        stick.openObject = Label("Open", stick.eggObject, 0, -80, "打开").gameObject;
         stick.openObject.SetActive(false);
         return root;
     }
@@ -367,6 +370,8 @@ public static class SceneBuilder
         GameObject spBall = Picture("egg_SPball", prefabs, 0, 0, "spball").gameObject;
         spBall.AddComponent<SpecialBall>().specialType = SpecialType.BALL;
         Body(spBall, RigidbodyType2D.Dynamic);
+        // Released from rest, it must land within the second after which the next egg comes.
+        spBall.GetComponent<Rigidbody2D>().gravityScale = 3;
         spBall.AddComponent<PolygonCollider2D>().size = new Vector2(1, 1);
         Anim(spBall);
         Host.RegisterPrefab("prefab/egg/egg_SPball", spBall);

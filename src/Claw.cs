@@ -68,6 +68,9 @@ public class Claw : MonoBehaviour {
         GameObject ball = GameObject.Instantiate(Resources.Load("prefab/egg/egg_" + index) as GameObject);
         ball.GetComponent<Ball>().resetInfo();
         ball.GetComponent<Ball>().orderIndex = index;
+        // The egg in the claw only shows the catch; with its collider on it would meet the egg it
+        // replaces, still there until the end of the frame, and merge with it.
+        ball.GetComponent<PolygonCollider2D>().enabled = false;
         ball.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
         ball.transform.parent = this.transform;
         ball.transform.localPosition = eggPos.transform.localPosition;
@@ -119,7 +122,11 @@ public class Claw : MonoBehaviour {
                 // as the outer branch.
                 if (emptyPos == 0)
                 {
-                    GameScene.mIntances.FallBall(currBall.GetComponent<Ball>().orderIndex, currBall.transform.localPosition);
+                    // A claw that came up empty has no egg to drop.
+                    if (currBall != null)
+                    {
+                        GameScene.mIntances.FallBall(currBall.GetComponent<Ball>().orderIndex, currBall.transform.localPosition);
+                    }
                     GameScene.mIntances.FinishClaw();
                     // The claw body is reset before the held egg is destroyed so the next grab
                     // starts dynamic.

@@ -64,7 +64,7 @@ public class GameUI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Slot 1 is always unlocked; slots 2 and 3 unlock once the ad count passes 10 and 30. Each
+	/// Slot 1 is always unlocked; slots 2 and 3 unlock once the ad count reaches 10 and 30. Each
 	/// Stick gets its 1-based posID before initStick runs.
 	/// </summary>
 	public void initGameUi() {
@@ -75,10 +75,10 @@ public class GameUI : MonoBehaviour {
 		eggOpen [0].GetComponent<Stick> ().lockState = false;
 		eggOpen [1].GetComponent<Stick> ().lockState = true;
 		eggOpen [2].GetComponent<Stick> ().lockState = true;
-        if (purchasedNum > 10) {                               
+        if (purchasedNum >= 10) {                               
             eggOpen[1].GetComponent<Stick>().lockState = false;
         }
-        if (purchasedNum > 30) {
+        if (purchasedNum >= 30) {
             eggOpen[2].GetComponent<Stick>().lockState = false;
         }
         eggOpen[0].GetComponent<Stick>().initStick();
@@ -137,12 +137,12 @@ public class GameUI : MonoBehaviour {
 	}
     public void UnlockEggOpen() {
         int purchasedNum = GameData.mInstance.getAdsNum();
-        if (purchasedNum > 10)
+        if (purchasedNum >= 10)
         {
             eggOpen[1].GetComponent<Stick>().lockState = false;
             AndroidManager.mInstance.OnEventCommon("placement_unlock_2");
         }
-        if (purchasedNum > 30)
+        if (purchasedNum >= 30)
         {
             eggOpen[2].GetComponent<Stick>().lockState = false;
             AndroidManager.mInstance.OnEventCommon("placement_unlock_3");

@@ -35,6 +35,15 @@ public class Stick : MonoBehaviour
      
     }
 
+    private void OnEnable()
+    {
+        // Hiding the game UI (the world list) stops the countdown; it goes on when shown again.
+        if (isOpening && !finishImage.activeSelf)
+        {
+            StartCoroutine(CheckEggOpen());
+        }
+    }
+
     public void initStick()
     {
         // A locked slot hides the egg no matter what hatching data is saved for it.
@@ -155,6 +164,8 @@ public class Stick : MonoBehaviour
             GameData.mInstance.ClearOpenEggTime(posID);
             GameData.mInstance.SetOpeningEggOrderIndex(posID, 0);
             isOpening = false;
+            // An egg finished early by a speed-up still has its countdown running; it ends here.
+            StopAllCoroutines();
             GameUI.mInstance.StopShowTipAnim();
         }
         else

@@ -322,6 +322,11 @@ public class WorldSelect : MonoBehaviour
         {
             UIManager.mInstance.ShowMessahePopup("进入新关卡会从头开始游戏，是否确认？", () => 
             {
+                // The game UI is shown first: RecreateWorld resets its hatch bar, and it is not
+                // awake yet when the world list was opened from the main menu.
+                UIManager.mInstance.HideMainUI();
+                UIManager.mInstance.ShowGameUI();
+
                 GameData.mInstance.SetLevel(1);
 
                 GameData.mInstance.SetCurrWorld(currWorldID);
@@ -332,10 +337,6 @@ public class WorldSelect : MonoBehaviour
 
                 UIManager.mInstance.ClosePopup();
                 GetComponent<Animation>().Play("worldOut");
-
-                UIManager.mInstance.HideMainUI();
-                UIManager.mInstance.ShowGameUI();
-
             }, null);
         }
         else

@@ -181,6 +181,11 @@ namespace UnityEngine
         /// </summary>
         public readonly List<int> Credited = new List<int>();
 
+        /// <summary>
+        /// The reward server's own dice, so crediting draws nothing from the game's seeded Random.
+        /// </summary>
+        readonly System.Random server = new System.Random(1);
+
         public UnityPlayerActivity() : base("com.unity3d.player.UnityPlayerActivity")
         {
         }
@@ -213,7 +218,7 @@ namespace UnityEngine
                 case "OpenRedEnvelope":
                     Host.Later(() =>
                     {
-                        int amount = UnityEngine.Random.Range(1, 51);
+                        int amount = server.Next(1, 51);
                         Balance += amount;
                         Credited.Add(amount);
                         CallBack("ShowGetRedenvelope", amount, Balance);

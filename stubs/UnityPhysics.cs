@@ -193,6 +193,36 @@ namespace UnityEngine
             s_Contacts = now;
         }
 
+        /// <summary>
+        /// Contacts of an object being destroyed end at once, with their exit messages, as Unity
+        /// sends them when a collider goes away.
+        /// </summary>
+        internal static void Part(GameObject go)
+        {
+            foreach (long key in new List<long>(s_Contacts))
+            {
+                KeyValuePair<Collider2D, Collider2D> pair = s_Pairs[key];
+                if (Within(pair.Key.transform, go.transform) || Within(pair.Value.transform, go.transform))
+                {
+                    s_Contacts.Remove(key);
+                    s_Pairs.Remove(key);
+                    Notify(pair.Key, pair.Value, pair.Key.isTrigger || pair.Value.isTrigger ? "OnTriggerExit2D" : "OnCollisionExit2D");
+                }
+            }
+        }
+
+        static bool Within(Transform t, Transform root)
+        {
+            for (; !ReferenceEquals(t, null); t = t.m_Parent)
+            {
+                if (ReferenceEquals(t, root))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         static void Gather(GameObject go, List<Collider2D> colliders, List<Rigidbody2D> bodies)
         {
             if (!go.activeInHierarchy)
