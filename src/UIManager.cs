@@ -164,15 +164,7 @@ public class UIManager : MonoBehaviour
             }
             // The hatch guide is an overlay too; left open, it would take the next tap as a close
             // of the dialog beneath it.
-            if (playerGuidePopup.activeSelf)
-            {
-                DG.Tweening.Sequence sequence = DG.Tweening.DOTween.Sequence();
-                sequence.AppendInterval(0.5f);
-                sequence.AppendCallback(() => {
-                    playerGuidePopup.SetActive(false);
-                });
-                sequence.Play();
-            }
+            playerGuidePopup.SetActive(false);
             // An overlay close leaves the dialog beneath it and the pending callback untouched.
             return;
         }
