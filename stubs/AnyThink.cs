@@ -64,10 +64,6 @@ namespace AnyThinkAds.Api
     /// </summary>
     public static class ATSDKAPI
     {
-        public static bool LogDebug;
-        public static bool Initialized;
-        public static string AppId;
-        public static string AppKey;
 
         /// <summary>
         /// Every SDK call of every ad type, in order, e.g. "showAd rewarded KEY".
@@ -87,15 +83,11 @@ namespace AnyThinkAds.Api
         public static void setLogDebug(bool debug)
         {
             Record("setLogDebug " + debug);
-            LogDebug = debug;
         }
 
         public static void initSDK(string appId, string appKey)
         {
             Record("initSDK " + appId);
-            AppId = appId;
-            AppKey = appKey;
-            Initialized = true;
         }
 
         /// <summary>
@@ -103,10 +95,6 @@ namespace AnyThinkAds.Api
         /// </summary>
         public static void Reset()
         {
-            LogDebug = false;
-            Initialized = false;
-            AppId = null;
-            AppKey = null;
             Calls.Clear();
             ATNativeAd.Instance = new ATNativeAd();
             ATInterstitialAd.Instance = new ATInterstitialAd();
@@ -187,7 +175,6 @@ namespace AnyThinkAds.Api
 
         public ATNativeAdListener Listener { get; private set; }
         public bool Loaded;
-        public Dictionary<string, string> LocalExtra;
 
         /// <summary>
         /// The view rendered now, null when none is on screen.
@@ -204,7 +191,6 @@ namespace AnyThinkAds.Api
         public void setLocalExtra(string placementId, Dictionary<string, string> extra)
         {
             ATSDKAPI.Record("setLocalExtra native " + placementId);
-            LocalExtra = extra;
         }
 
         public void loadNativeAd(string placementId, Dictionary<string, string> extra)
@@ -266,20 +252,6 @@ namespace AnyThinkAds.Api
             }
             Host.Later(() => l.onAdCloseButtonClicked(placementId, new ATCallbackInfo(placementId)));
         }
-
-        /// <summary>
-        /// The user clicks the rendered ad.
-        /// </summary>
-        public void Click(string placementId)
-        {
-            ATSDKAPI.Record("user clicks native " + placementId);
-            ATNativeAdListener l = Listener;
-            if (l == null)
-            {
-                return;
-            }
-            Host.Later(() => l.onAdClicked(placementId, new ATCallbackInfo(placementId)));
-        }
     }
 
     /// <summary>
@@ -297,10 +269,6 @@ namespace AnyThinkAds.Api
         public ATInterstitialAdListener Listener { get; private set; }
         public bool Loaded;
 
-        /// <summary>
-        /// True between the show callback and the close callback.
-        /// </summary>
-        public bool Showing;
         public int ShowCount;
 
         public void setListener(ATInterstitialAdListener listener)
@@ -340,12 +308,10 @@ namespace AnyThinkAds.Api
             Loaded = false;
             Host.Later(() =>
             {
-                Showing = true;
                 ShowCount++;
                 l.onInterstitialAdShow(placementId, new ATCallbackInfo(placementId));
                 Host.Later(() =>
                 {
-                    Showing = false;
                     l.onInterstitialAdClose(placementId, new ATCallbackInfo(placementId));
                 });
             });
@@ -381,11 +347,6 @@ namespace AnyThinkAds.Api
         public ATRewardedVideoListener Listener { get; private set; }
         public bool Loaded;
 
-        /// <summary>
-        /// True between the start callback and the closed callback.
-        /// </summary>
-        public bool Playing;
-        public int RewardCount;
 
         /// <summary>
         /// Set by a test: the next show fails (onRewardedVideoAdPlayFail), then this resets itself.
@@ -432,14 +393,11 @@ namespace AnyThinkAds.Api
             Loaded = false;
             Host.Later(() =>
             {
-                Playing = true;
                 l.onRewardedVideoAdPlayStart(placementId, new ATCallbackInfo(placementId));
                 Host.Later(() =>
                 {
                     l.onRewardedVideoAdPlayEnd(placementId, new ATCallbackInfo(placementId));
-                    RewardCount++;
                     l.onReward(placementId, new ATCallbackInfo(placementId));
-                    Playing = false;
                     l.onRewardedVideoAdPlayClosed(placementId, true, new ATCallbackInfo(placementId));
                 });
             });

@@ -59,9 +59,16 @@ namespace DG.Tweening
             Host.Resetters.Add(Reset);
         }
 
+        /// <summary>
+        /// Stops every tween and sequence without firing callbacks, for a fresh scene.
+        /// </summary>
         static void Reset()
         {
-            KillAll();
+            foreach (Tween t in running)
+            {
+                t.killed = true;
+            }
+            running.Clear();
         }
 
         /// <summary>
@@ -73,44 +80,8 @@ namespace DG.Tweening
             return s;
         }
 
-        /// <summary>
-        /// Stops every tween and sequence without firing callbacks (Host.Reset does this too).
-        /// </summary>
-        public static int KillAll()
-        {
-            int n = running.Count;
-            foreach (Tween t in running)
-            {
-                t.killed = true;
-            }
-            running.Clear();
-            return n;
-        }
-
-        /// <summary>
-        /// The number of tweens and sequences the engine drives itself (not those inside a sequence).
-        /// </summary>
-        public static int TotalPlayingTweens()
-        {
-            int n = 0;
-            foreach (Tween t in running)
-            {
-                if (!t.killed && !t.inSequence && !t.complete)
-                {
-                    n++;
-                }
-            }
-            return n;
-        }
-
         internal static void Add(Tween t)
         {
-            // Should the updater list ever be cleared, the tweens of the old run go with it.
-            if (!Host.Updaters.Contains(updater))
-            {
-                running.Clear();
-                Host.Updaters.Add(updater);
-            }
             t.createdAt = Time.frameCount;
             running.Add(t);
         }
@@ -221,41 +192,12 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Length in seconds.
-        /// </summary>
-        public float Duration()
-        {
-            return duration;
-        }
-
-        /// <summary>
-        /// Seconds run so far.
-        /// </summary>
-        public float Elapsed()
-        {
-            return elapsed;
-        }
-
-        /// <summary>
         /// Tweens start by themselves on the next frame, so this only returns the tween. An instance
         /// method, as the scripts call it on a DG.Tweening.Sequence without "using DG.Tweening;".
         /// </summary>
         public Tween Play()
         {
             return this;
-        }
-
-        public bool IsComplete()
-        {
-            return complete;
-        }
-
-        /// <summary>
-        /// True until it completes or is stopped.
-        /// </summary>
-        public bool IsActive()
-        {
-            return !complete && !killed;
         }
 
         internal virtual bool TargetGone()
@@ -441,14 +383,6 @@ namespace DG.Tweening
         {
             t.onComplete = action;
             return t;
-        }
-
-        /// <summary>
-        /// Stops the tween at once without firing its callbacks.
-        /// </summary>
-        public static void Kill(this Tween t)
-        {
-            t.killed = true;
         }
     }
 
