@@ -56,7 +56,7 @@ public static class SceneBuilder
         scene.levelNode = Node("Levels", sceneNode);
         // The claw waits at 1830, above the screen, and shows at 1285, just above the held egg,
         // so it never meets a new held egg on its way back up.
-        GameObject clawRoot = Node("ClawRoot", sceneNode, 0, -500);
+        GameObject clawRoot = Node("ClawRoot", sceneNode, 0, -400);
         GameObject clawNode = Node("Claw", clawRoot, 0, 1830);
         Claw claw = clawNode.AddComponent<Claw>();
         claw.handL = Node("HandL", clawNode, -40, -60);
@@ -404,28 +404,30 @@ public static class SceneBuilder
         GameObject root = Picture(name, parent, 0, 0, name).gameObject;
         root.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 1920);
         Level level = root.AddComponent<Level>();
-        Wall("Floor", root, 0, -700, 1000, 100);
         Wall("WallL", root, -500, 200, 100, 1900);
         Wall("WallR", root, 500, 200, 100, 1900);
         level.barrier = Node("Barrier", root, 0, -640);
         level.barrier.AddComponent<Barrier>();
         level.barrier.AddComponent<BoxCollider2D>().size = new Vector2(1000, 40);
         level.goldEgg = Picture("GoldEgg", root, 0, -760, "goldegg").gameObject;
+        // The box's floor is its two bottom halves, which open when the level is cleared.
         level.bottomNode = Node("BottomNode", root, 0, -700);
         Anim(level.bottomNode, "bottomOpen");
-        level.bottomL = Node("BottomL", level.bottomNode, -250, 0);
-        level.bottomR = Node("BottomR", level.bottomNode, 250, 0);
+        level.bottomNode.AddComponent<BottomOpen>();
+        level.bottomL = Wall("BottomL", level.bottomNode, -250, 0, 500, 100);
+        level.bottomR = Wall("BottomR", level.bottomNode, 250, 0, 500, 100);
         level.ropeNode = Node("Rope", root, 0, -740);
         Anim(level.ropeNode, "ropeOpen", "boxNum");
         level.goalNumber = Node("Goal", root, 0, -820).AddComponent<TextMeshPro>();
         return root;
     }
 
-    static void Wall(string name, GameObject parent, float x, float y, float width, float height)
+    static GameObject Wall(string name, GameObject parent, float x, float y, float width, float height)
     {
         GameObject wall = Node(name, parent, x, y);
         wall.AddComponent<LevelCollider>();
         wall.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
+        return wall;
     }
 
     static void Body(GameObject go, RigidbodyType2D type)
@@ -512,5 +514,23 @@ public static class SceneBuilder
             clips.Add(Resources.Load<AudioClip>("sound/" + name));
         }
         return clips;
+    }
+}
+
+/// <summary>
+/// What the level's "bottomOpen" clip does in the scene's animation data: the two bottom halves
+/// swing away, so the eggs drop into the next box below.
+/// </summary>
+public class BottomOpen : MonoBehaviour
+{
+    void Update()
+    {
+        if (GetComponent<Animation>().IsPlaying("bottomOpen"))
+        {
+            foreach (Transform half in transform)
+            {
+                half.gameObject.SetActive(false);
+            }
+        }
     }
 }
