@@ -707,7 +707,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly)
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly)
                     {
                         continue;
                     }
