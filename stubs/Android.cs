@@ -15,7 +15,6 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         public string ClassName { get; }
-        public bool Disposed { get; private set; }
 
         public AndroidJavaObject(string className, params object[] args)
         {
@@ -38,7 +37,6 @@ namespace UnityEngine
 
         public void Dispose()
         {
-            Disposed = true;
         }
     }
 
@@ -71,11 +69,8 @@ namespace UnityEngine
     /// </summary>
     public class AndroidJavaProxy
     {
-        public string javaInterfaceName { get; }
-
         public AndroidJavaProxy(string javaInterface)
         {
-            javaInterfaceName = javaInterface;
         }
 
         /// <summary>

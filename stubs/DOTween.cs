@@ -442,13 +442,12 @@ namespace DG.Tweening
                 k => { target.localRotation = Quaternion.Lerp(from, to, k); });
         }
 
+        /// <summary>
+        /// No parent is rotated in this game, so the world rotation is the local one.
+        /// </summary>
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
         {
-            Quaternion from = Quaternion.identity;
-            Quaternion to = Quaternion.Euler(endValue);
-            return new Tweener(target, duration,
-                () => { from = target.rotation; },
-                k => { target.rotation = Quaternion.Lerp(from, to, k); });
+            return target.DOLocalRotate(endValue, duration);
         }
 
         /// <summary>

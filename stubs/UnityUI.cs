@@ -47,7 +47,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool mute;
         public bool loop;
-        public float volume = 1f;
         [System.NonSerialized] public bool isPlaying;
         [System.NonSerialized] public List<string> played = new List<string>();
 
