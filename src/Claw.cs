@@ -125,7 +125,7 @@ public class Claw : MonoBehaviour {
                     // A claw that came up empty has no egg to drop.
                     if (currBall != null)
                     {
-                        GameScene.mIntances.FallBall(currBall.GetComponent<Ball>().orderIndex, currBall.transform.localPosition);
+                        GameScene.mIntances.FallBall(currBall.GetComponent<Ball>().orderIndex, currBall.transform.position);
                     }
                     GameScene.mIntances.FinishClaw();
                     // The claw body is reset before the held egg is destroyed so the next grab

@@ -325,6 +325,7 @@ public class GameScene : MonoBehaviour
 
     public void ReplayGame()
     {
+        stopGameFlag = false;
         GameData.mInstance.CleatGameBalls();
         int index;
         for (int i = 0; i < gameBalls.Count; i++)
@@ -560,6 +561,9 @@ public class GameScene : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// pos is a world position, such as that of the egg in the claw.
+    /// </summary>
     public void FallBall(int index,Vector3 pos)
     {
         string prefab = "prefab/egg/egg_" + index;
@@ -571,7 +575,7 @@ public class GameScene : MonoBehaviour
         ball.GetComponent<Ball>().orderIndex = index;
         ball.transform.rotation = new Quaternion(0, 0, 0, 0);
         ball.transform.parent = ballsNode.transform;
-        ball.transform.localPosition = pos;
+        ball.transform.position = pos;
         ball.transform.localScale = new Vector3(100, 100, 100);
         ball.GetComponent<Ball>().StartFall();
     }
@@ -619,6 +623,7 @@ public class GameScene : MonoBehaviour
         egg.transform.rotation = rotate;
         egg.GetComponent<Ball>().PushEgg();
         GameUI.mInstance.SetScore(index);
+        GameUI.mInstance.SetPlayerExp(index);
 
         // The goal is reduced by the square of the new tier, so merging into tier 5 removes 25
         // points and into tier 10 removes 100.
@@ -761,8 +766,11 @@ public class GameScene : MonoBehaviour
 
     public void FailGame()
     {
-        if(!endGameFlag)
+        // Every merge checks the line, so the game stops at the first fail and shows one popup;
+        // a replay starts it again.
+        if(!endGameFlag && !stopGameFlag)
         {
+            StopGame();
             UIManager.mInstance.ShowPlayerFailed(GameUI.mInstance.GetScore());
         }
     }
@@ -841,6 +849,7 @@ public class GameScene : MonoBehaviour
                     {
                         unlockIndex = orderindex;
                         GameData.mInstance.SetEggUnlockIndex(unlockIndex);
+                        UIManager.mInstance.ShowEggFirstPopup(orderindex);
                     }
                     second.GetComponent<Ball>().handleDisable();
                     UpgradeBall(orderindex, second.transform.localPosition, second.transform.localRotation);
@@ -875,6 +884,7 @@ public class GameScene : MonoBehaviour
                             {
                                 unlockIndex = orderindex;
                                 GameData.mInstance.SetEggUnlockIndex(unlockIndex);
+                                UIManager.mInstance.ShowEggFirstPopup(orderindex);
                             }
                             Vector3 pos = second.transform.localPosition;
 
@@ -894,6 +904,7 @@ public class GameScene : MonoBehaviour
                             {
                                 unlockIndex = orderindex;
                                 GameData.mInstance.SetEggUnlockIndex(unlockIndex);
+                                UIManager.mInstance.ShowEggFirstPopup(orderindex);
                             }
                             Vector3 pos = first.transform.localPosition;
                             first.GetComponent<Ball>().handleDisable();

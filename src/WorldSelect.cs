@@ -300,6 +300,12 @@ public class WorldSelect : MonoBehaviour
             // while currWorldID is saved afterwards.
             InitWorld();
 
+            // Another world starts with no pile, goal 128, tier 1 and no hatch energy; before the
+            // game's first start, RecreateWorld would restore the saved ones.
+            GameData.mInstance.CleatGameBalls();
+            GameData.mInstance.SetGoalNumber(128);
+            GameData.mInstance.SetEggUnlockIndex(1);
+            GameData.mInstance.ClearCurrEggEnergy();
             GameData.mInstance.SetCurrWorld(currWorldID);
             GameScene.mIntances.RecreateWorld(currWorldID);
             GameScene.mIntances.selectWorldFlag = false;
@@ -329,6 +335,12 @@ public class WorldSelect : MonoBehaviour
 
                 GameData.mInstance.SetLevel(1);
 
+                // Another world starts with no pile, goal 128, tier 1 and no hatch energy; before the
+                // game's first start, RecreateWorld would restore the saved ones.
+                GameData.mInstance.CleatGameBalls();
+                GameData.mInstance.SetGoalNumber(128);
+                GameData.mInstance.SetEggUnlockIndex(1);
+                GameData.mInstance.ClearCurrEggEnergy();
                 GameData.mInstance.SetCurrWorld(currWorldID);
                 GameScene.mIntances.RecreateWorld(currWorldID);
                 GameScene.mIntances.selectWorldFlag = false;

@@ -11,6 +11,9 @@ public class MetaTests
     const string Get = "Canvas/EggGetPopup", Hatch = "Canvas/EggHatchPopup", Open = "Canvas/EggOpenPopup";
     const string Msg = "Canvas/MessagePopup", World = "Canvas/WorldPopup", Set = "Canvas/SettingPopup";
     const string Unlock = "Canvas/EggUnlockPopup", Col = "Canvas/CollectionPopup";
+    /// <summary>Prefs of a world 1 game: a tier 3 and a tier 2 egg, goal 60, tier 3 made, some energy.</summary>
+    static readonly string[] Played = { "GoalNumber", "60", "EggUnlockIndex", "3", "CurrEggEnergy", "50",
+        "GameBalls", "3_(-300.00, -610.00, 0.00)_(0.00000, 0.00000, 0.00000, 1.00000)*2_(300.00, -610.00, 0.00)_(0.00000, 0.00000, 0.00000, 1.00000)" };
 
     /// <summary>A scene with the guides seen and the given prefs (key, value pairs) saved.</summary>
     private static void Start(params string[] prefs)
@@ -49,6 +52,7 @@ public class MetaTests
         TestGame.Wait(1.5f);
         TestGame.Drop(540);
         TestGame.Wait(3);
+        TestGame.CloseFirstEgg();
     }
 
     private static void Call<T>(string path, string method, params object[] args) where T : Component
@@ -266,7 +270,7 @@ public class MetaTests
     [Fact]
     public void AnUnlockedWorldIsEnteredFromLevelOneAfterAsking()
     {
-        Start("CollectNum", "3");
+        Start(Played.Concat(new[] { "CollectNum", "3" }).ToArray());
         Call<UIManager>(UI, "onClickEnterGame");
         TestGame.Wait(1);
         Call<WorldSelect>(World, "OnClickRight");
@@ -274,6 +278,9 @@ public class MetaTests
         Assert.Equal("收集<color=#1A94BF>3</color>个收集品解锁这个关卡", Text(World + "/LockNode/LockText"));
         Call<WorldSelect>(World, "OnClickUnlockBtn");
         Assert.Equal(2, PlayerPrefs.GetInt("MainPlayerLevel"));
+        TestGame.Wait(1);
+        Assert.Empty(TestGame.Pile());
+        Assert.Equal(1, TestGame.Held().orderIndex);
 
         TestGame.Wait(1);
         Call<WorldSelect>(World, "OnClickRight");
@@ -286,6 +293,25 @@ public class MetaTests
         Assert.Equal(2, PlayerPrefs.GetInt("CurrWorld"));
         Assert.StartsWith("Level2_bottom_1", TestGame.Find("Canvas/GameScene/Levels").GetComponentInChildren<Level>().name);
         Assert.Equal("BGM2", Music());
+        TestGame.NoErrors();
+    }
+
+    [Fact]
+    public void AnotherWorldEnteredFromTheMenuOfANewStartBeginsWithAnEmptyBox()
+    {
+        Start(Played.Concat(new[] { "MainPlayerLevel", "2" }).ToArray());
+        Call<UIManager>(UI, "onClickEnterGame");
+        TestGame.Wait(1);
+        Call<WorldSelect>(World, "OnClickRight");
+        Call<WorldSelect>(World, "OnClickEnter");
+        Call<Message>(Msg, "OnClickSure");
+        TestGame.Wait(2);
+        Assert.Equal(2, PlayerPrefs.GetInt("CurrWorld"));
+        Assert.Empty(TestGame.Pile());
+        Assert.Equal("128", TestGame.Find("Canvas/GameScene/Levels").GetComponentInChildren<Level>().goalNumber.text);
+        Assert.Equal(1, TestGame.Held().orderIndex);
+        Assert.Equal(1, PlayerPrefs.GetInt("EggUnlockIndex"));
+        Assert.Equal(0, PlayerPrefs.GetInt("CurrEggEnergy"));
         TestGame.NoErrors();
     }
 
@@ -349,41 +375,44 @@ public class MetaTests
     }
 
     [Fact]
-    public void EnoughExperienceRaisesTheLevelAndPaysItsGold()
+    public void AMergeEarnsItsTierAsExperienceAndEnoughRaisesTheLevelAndPaysItsGold()
     {
-        Start();
+        Start("CurrPlayerLevel", "2", "CurrPlayerExp", "299");
         TestGame.Enter();
-        RectTransform bar = TestGame.Get<RectTransform>(Game + "/LevelMask");
-        Call<GameUI>(Game, "SetPlayerExp", 60);
-        TestGame.Wait(1);
-        Assert.False(On("Canvas/LevelUpPopup"));
-        Assert.Equal("0", Text(Game + "/CurrLevel"));
-        Assert.Equal(156, bar.sizeDelta.x, 1);
-
-        Call<GameUI>(Game, "SetPlayerExp", 40);
-        TestGame.Wait(1);
-        Assert.Equal("恭喜！你得到了<size=64><color=#FEAE01>10</color></size>金币", Text("Canvas/LevelUpPopup/Gold"));
-        Assert.Equal("10", Text(Game + "/Gold"));
-        Assert.Equal("1", Text(Game + "/CurrLevel"));
-        Assert.Equal(130, bar.sizeDelta.x, 1);
+        Merge();
+        Assert.Equal(301, PlayerPrefs.GetInt("CurrPlayerExp"));
+        Assert.True(On("Canvas/LevelUpPopup"));
+        Assert.Equal("恭喜！你得到了<size=64><color=#FEAE01>20</color></size>金币", Text("Canvas/LevelUpPopup/Gold"));
+        Assert.Equal("20", Text(Game + "/Gold"));
+        Assert.Equal("3", Text(Game + "/CurrLevel"));
+        Assert.Equal("4", Text(Game + "/NextLevel"));
+        Assert.Equal(195.65f, TestGame.Get<RectTransform>(Game + "/LevelMask").sizeDelta.x, 1);
         Assert.Contains("LevelUp", Sound().played);
         TestGame.NoErrors();
     }
 
     [Fact]
-    public void AFirstTimeEggShowsItsWorldsInfoUntilAClick()
+    public void AMergeIntoANewTierShowsThatEggOfTheWorldOnceUntilAClick()
     {
         Start("CurrWorld", "2", "MainPlayerLevel", "2");
         TestGame.Enter();
-        Call<UIManager>(UI, "ShowEggFirstPopup", 2);
+        TestGame.Drop(540);
+        TestGame.Wait(1.5f);
+        TestGame.Drop(540);
         TestGame.Wait(1);
-        Egg egg = GameData.mInstance.getEggInfoWithID(15);
-        Assert.Equal(egg.Name, Text("Canvas/EggFirstPopup/Title"));
-        Assert.Equal(egg.Info, Text("Canvas/EggFirstPopup/Info"));
+        Assert.True(On("Canvas/EggFirstPopup"));
+        Assert.Equal("沙漠花斑蛋", Text("Canvas/EggFirstPopup/Title"));
+        Assert.Equal(GameData.mInstance.getEggInfoWithID(15).Info, Text("Canvas/EggFirstPopup/Info"));
         Assert.Equal("egg2-small(Clone)", TestGame.Get<Image>("Canvas/EggFirstPopup/Icon").sprite.name);
-
-        TestGame.Tap(100, 1800);
+        TestGame.Tap(540, 1800);
         TestGame.Wait(1);
+        Assert.False(On("Canvas/EggFirstPopup"));
+
+        TestGame.Drop(240);
+        TestGame.Wait(1.5f);
+        TestGame.Drop(240);
+        TestGame.Wait(1);
+        Assert.Equal(new[] { 2, 2 }, TestGame.Pile().Select(b => b.orderIndex));
         Assert.False(On("Canvas/EggFirstPopup"));
         TestGame.NoErrors();
     }

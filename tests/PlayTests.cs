@@ -37,24 +37,28 @@ public class PlayTests
     }
 
     [Fact]
-    public void APileInTheFailLineFailsTwoSecondsAfterAMergeAndRestartEmptiesTheBox()
+    public void TwoMergesInTheFailLineFailOnceAndRestartStartsAGameThatPlays()
     {
-        TestGame.Start(false, null, () => { Save("PlayerGuide1", 1, "PlayerGuide2", 1); Pile(Column()); });
+        // Two saved pairs merge at the start, each one checking the line two seconds later.
+        List<string> pile = Column();
+        pile.AddRange(new[] { Egg(1, -300, -610), Egg(1, -300, -530), Egg(2, 300, -600), Egg(2, 300, -500) });
+        TestGame.Start(false, null, () => { Save("PlayerGuide1", 1, "PlayerGuide2", 1, "EggUnlockIndex", 3); Pile(pile); });
         TestGame.Enter();
-        Merge(240);
         Assert.False(Active("Canvas/FailedPopup"));
         TestGame.Wait(2);
         Assert.True(Active("Canvas/FailedPopup"));
-        Assert.Equal("2", TestGame.Text("Canvas/FailedPopup/Score"));
+        Assert.Equal("6", TestGame.Text("Canvas/FailedPopup/Score"));
 
         TestGame.Call<GameFailed>("Canvas/FailedPopup", "OnClickRestart");
-        TestGame.Wait(1);
+        TestGame.Wait(3);
         Assert.False(Active("Canvas/FailedPopup"));
         Assert.Empty(TestGame.Pile());
-        Assert.NotNull(TestGame.Held());
         Assert.Equal("128", Box().goalNumber.text);
         Assert.Equal(1, PlayerPrefs.GetInt("EggUnlockIndex"));
         Assert.Equal("", PlayerPrefs.GetString("GameBalls"));
+        TestGame.Drop(540);
+        TestGame.Wait(1.5f);
+        Assert.Single(TestGame.Pile());
         TestGame.NoErrors();
     }
 
@@ -237,7 +241,7 @@ public class PlayTests
         // Two saved pairs merge in one batch: the first leaves 1 of the goal 5, the second wins.
         List<string> pile = Column();
         pile.AddRange(new[] { Egg(1, -300, -610), Egg(1, -300, -530), Egg(2, 300, -600), Egg(2, 300, -500) });
-        TestGame.Start(false, null, () => { Save("PlayerGuide1", 1, "PlayerGuide2", 1, "GoalNumber", 5); Pile(pile); });
+        TestGame.Start(false, null, () => { Save("PlayerGuide1", 1, "PlayerGuide2", 1, "GoalNumber", 5, "EggUnlockIndex", 3); Pile(pile); });
         TestGame.Enter();
         TestGame.Wait(4);
         Assert.Equal("0", Box().goalNumber.text);
@@ -294,12 +298,14 @@ public class PlayTests
     {
         TestGame.Start(false, null, () => Save("PlayerGuide1", 1, "OpeningEgg1", 1, "OpeningEggOrder1", 3, "AllEggTime1", 600));
         TestGame.Enter();
-        TestGame.Drop(540);
+        TestGame.Drop(240);
         TestGame.Wait(1.5f);
-        Claw(540);
+        Claw(240);
         Assert.False(Active("Canvas/EggHatchPopup"));
         TestGame.Wait(2);
-        Assert.Equal(1, Assert.Single(TestGame.Pile()).orderIndex);
+        Ball back = Assert.Single(TestGame.Pile());
+        Assert.Equal(1, back.orderIndex);
+        Assert.InRange(back.transform.localPosition.x, -310, -290);
         Assert.NotNull(TestGame.Held());
 
         Claw(840);
@@ -335,6 +341,7 @@ public class PlayTests
         TestGame.Wait(1.5f);
         TestGame.Drop(x);
         TestGame.Wait(1);
+        TestGame.CloseFirstEgg();
     }
 
     /// <summary>The claw shown, moved to screen x and sent down, until it is back at the top.</summary>

@@ -37,6 +37,16 @@ public static class TestGame
         }
     }
 
+    /// <summary>A merge into a new tier shows that egg first; a tap closes it.</summary>
+    public static void CloseFirstEgg()
+    {
+        if (Find("Canvas/EggFirstPopup").activeSelf)
+        {
+            Tap(540, 1800);
+            Wait(1);
+        }
+    }
+
     public static void Wait(float seconds)
     {
         Host.Run(seconds);
