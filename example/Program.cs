@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -13,6 +14,9 @@ using UnityEngine.UI;
 public static class Program
 {
     const float Step = 1f / 30f;
+
+    /// <summary>How many of each source's played sounds show has printed.</summary>
+    static readonly Dictionary<AudioSource, int> shownSounds = new Dictionary<AudioSource, int>();
 
     const string Usage = "commands: wait S | down X Y | move X Y | up X Y | tap X Y | click PATH [METHOD [ARG]] | show [PATH] | quit";
 
@@ -242,6 +246,16 @@ public static class Program
         if (audio != null && audio.clip != null)
         {
             line.Append(" audio=").Append(audio.clip.name).Append(audio.mute ? " muted" : "");
+        }
+        if (audio != null)
+        {
+            int shown;
+            shownSounds.TryGetValue(audio, out shown);
+            if (audio.played.Count > shown)
+            {
+                line.Append(" played=").Append(string.Join(",", audio.played.Skip(shown)));
+            }
+            shownSounds[audio] = audio.played.Count;
         }
         Console.WriteLine(line);
         for (int i = 0; i < go.transform.childCount; i++)

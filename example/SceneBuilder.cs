@@ -256,7 +256,7 @@ public static class SceneBuilder
         gameUI.comboText = Node("ComboText", gameUI.comboNode);
         for (int i = 0; i <= 5; i++)
         {
-            Label("combo" + i, gameUI.comboText, 0, 0, "x" + (i + 2)).gameObject.SetActive(false);
+            Label("combo" + i, gameUI.comboText, 0, 0, "x" + (i + 1)).gameObject.SetActive(false);
         }
 
         gameUI.grapAnimation = Node("GrapAnimation", root);

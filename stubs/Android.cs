@@ -5,6 +5,8 @@
 // requests by calling the proxy back on a later frame (through Host.Later).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Reflection;
 
 namespace UnityEngine
@@ -144,7 +146,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A fresh activity: no proxy, balance 0, no calls (Host.Reset calls it).
+        /// A fresh activity: no proxy, no calls, the balance kept by the server (Host.Reset calls it).
         /// </summary>
         public static void Reset()
         {
@@ -156,10 +158,34 @@ namespace UnityEngine
         /// </summary>
         public AndroidJavaProxy Interface;
 
+        int balance;
+
         /// <summary>
-        /// The player's red envelope balance on the reward server.
+        /// The player's red envelope balance on the reward server. The server keeps it between starts:
+        /// in a file beside the host's prefs file (its name with the extension ".balance"), or in memory
+        /// for this activity when the host names none.
         /// </summary>
-        public int Balance;
+        public int Balance
+        {
+            get
+            {
+                string file = BalanceFile;
+                return file != null && File.Exists(file) ? int.Parse(File.ReadAllText(file), CultureInfo.InvariantCulture) : balance;
+            }
+            set
+            {
+                balance = value;
+                if (BalanceFile != null)
+                {
+                    File.WriteAllText(BalanceFile, value.ToString(CultureInfo.InvariantCulture));
+                }
+            }
+        }
+
+        static string BalanceFile
+        {
+            get { return Host.PrefsFile == null ? null : Path.ChangeExtension(Host.PrefsFile, ".balance"); }
+        }
 
         /// <summary>
         /// What canShowInterisitial answers.

@@ -182,6 +182,8 @@ public class AndroidTests
         TestGame.Wait(4);
         Assert.Equal(4, Assert.Single(TestGame.Pile()).orderIndex);
         Assert.False(TestGame.Find("Canvas/OpenRedPopup").activeSelf);
+        Assert.Equal("x3", TestGame.Text("Canvas/GameUI/Combo/ComboText/combo2"));
+        Assert.True(TestGame.Find("Canvas/GameUI/Combo/ComboText/combo2").activeSelf);
 
         TestGame.Call<EggOpen>("Canvas/EggOpenPopup", "ShowCollectItem", 0);
         Assert.True(TestGame.Find("Canvas/OpenRedPopup").activeSelf);
