@@ -300,12 +300,7 @@ public class WorldSelect : MonoBehaviour
             // while currWorldID is saved afterwards.
             InitWorld();
 
-            // Another world starts with no pile, goal 128, tier 1 and no hatch energy; before the
-            // game's first start, RecreateWorld would restore the saved ones.
-            GameData.mInstance.CleatGameBalls();
-            GameData.mInstance.SetGoalNumber(128);
-            GameData.mInstance.SetEggUnlockIndex(1);
-            GameData.mInstance.ClearCurrEggEnergy();
+            ClearWorldProgress();
             GameData.mInstance.SetCurrWorld(currWorldID);
             GameScene.mIntances.RecreateWorld(currWorldID);
             GameScene.mIntances.selectWorldFlag = false;
@@ -335,12 +330,7 @@ public class WorldSelect : MonoBehaviour
 
                 GameData.mInstance.SetLevel(1);
 
-                // Another world starts with no pile, goal 128, tier 1 and no hatch energy; before the
-                // game's first start, RecreateWorld would restore the saved ones.
-                GameData.mInstance.CleatGameBalls();
-                GameData.mInstance.SetGoalNumber(128);
-                GameData.mInstance.SetEggUnlockIndex(1);
-                GameData.mInstance.ClearCurrEggEnergy();
+                ClearWorldProgress();
                 GameData.mInstance.SetCurrWorld(currWorldID);
                 GameScene.mIntances.RecreateWorld(currWorldID);
                 GameScene.mIntances.selectWorldFlag = false;
@@ -365,6 +355,18 @@ public class WorldSelect : MonoBehaviour
             UIManager.mInstance.HideMainUI();
             UIManager.mInstance.ShowGameUI();
         }
+    }
+
+    /// <summary>
+    /// Another world starts with no pile, goal 128, tier 1 and no hatch energy; before the game's
+    /// first start, RecreateWorld would restore the saved ones.
+    /// </summary>
+    void ClearWorldProgress()
+    {
+        GameData.mInstance.CleatGameBalls();
+        GameData.mInstance.SetGoalNumber(128);
+        GameData.mInstance.SetEggUnlockIndex(1);
+        GameData.mInstance.ClearCurrEggEnergy();
     }
 
     public void OnClickBack()

@@ -40,9 +40,7 @@ public class PlayTests
     public void TwoMergesInTheFailLineFailOnceAndRestartStartsAGameThatPlays()
     {
         // Two saved pairs merge at the start, each one checking the line two seconds later.
-        List<string> pile = Column();
-        pile.AddRange(new[] { Egg(1, -300, -610), Egg(1, -300, -530), Egg(2, 300, -600), Egg(2, 300, -500) });
-        TestGame.Start(false, null, () => { Save("PlayerGuide1", 1, "PlayerGuide2", 1, "EggUnlockIndex", 3); Pile(pile); });
+        TestGame.Start(false, null, () => { Save("PlayerGuide1", 1, "PlayerGuide2", 1, "EggUnlockIndex", 3); Pile(PairsOnColumn()); });
         TestGame.Enter();
         Assert.False(Active("Canvas/FailedPopup"));
         TestGame.Wait(2);
@@ -239,9 +237,7 @@ public class PlayTests
     public void AMergeInTheFailLineDoesNotFailWhenTheNextMergeWinsTheLevel()
     {
         // Two saved pairs merge in one batch: the first leaves 1 of the goal 5, the second wins.
-        List<string> pile = Column();
-        pile.AddRange(new[] { Egg(1, -300, -610), Egg(1, -300, -530), Egg(2, 300, -600), Egg(2, 300, -500) });
-        TestGame.Start(false, null, () => { Save("PlayerGuide1", 1, "PlayerGuide2", 1, "GoalNumber", 5, "EggUnlockIndex", 3); Pile(pile); });
+        TestGame.Start(false, null, () => { Save("PlayerGuide1", 1, "PlayerGuide2", 1, "GoalNumber", 5, "EggUnlockIndex", 3); Pile(PairsOnColumn()); });
         TestGame.Enter();
         TestGame.Wait(4);
         Assert.Equal("0", Box().goalNumber.text);
@@ -365,6 +361,14 @@ public class PlayTests
     private static void Pile(List<string> eggs)
     {
         PlayerPrefs.SetString("GameBalls", string.Join("*", eggs));
+    }
+
+    /// <summary>The column with a pair of tier 1 eggs on its left and a pair of tier 2 on its right.</summary>
+    private static List<string> PairsOnColumn()
+    {
+        List<string> pile = Column();
+        pile.AddRange(new[] { Egg(1, -300, -610), Egg(1, -300, -530), Egg(2, 300, -600), Egg(2, 300, -500) });
+        return pile;
     }
 
     /// <summary>A column of tiers 13 to 7 in the box middle, whose top egg rests in the fail line.</summary>
