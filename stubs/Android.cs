@@ -175,9 +175,10 @@ namespace UnityEngine
             set
             {
                 balance = value;
-                if (BalanceFile != null)
+                string file = BalanceFile;
+                if (file != null)
                 {
-                    File.WriteAllText(BalanceFile, value.ToString(CultureInfo.InvariantCulture));
+                    File.WriteAllText(file, value.ToString(CultureInfo.InvariantCulture));
                 }
             }
         }
