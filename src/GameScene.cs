@@ -326,6 +326,11 @@ public class GameScene : MonoBehaviour
     public void ReplayGame()
     {
         stopGameFlag = false;
+        // The old game's merges, checks and spawns end with its eggs, so the new game's merges are handled.
+        StopAllCoroutines();
+        matchBalls.Clear();
+        handleBalls.Clear();
+        handleFinishFlag = true;
         GameData.mInstance.CleatGameBalls();
         int index;
         for (int i = 0; i < gameBalls.Count; i++)

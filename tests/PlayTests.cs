@@ -37,16 +37,18 @@ public class PlayTests
     }
 
     [Fact]
-    public void TwoMergesInTheFailLineFailOnceAndRestartStartsAGameThatPlays()
+    public void MergesInTheFailLineFailOnceAndARestartDuringTheChainStartsAGameThatMerges()
     {
-        // Two saved pairs merge at the start, each one checking the line two seconds later.
-        TestGame.Start(false, null, () => { Save("PlayerGuide1", 1, "PlayerGuide2", 1, "EggUnlockIndex", 3); Pile(PairsOnColumn()); });
+        // A saved chain beside the column merges at the start, each merge checking the line two seconds later.
+        TestGame.Start(false, null, () => { Save("PlayerGuide1", 1, "PlayerGuide2", 1, "EggUnlockIndex", 6); Pile(ChainOnColumn()); });
         TestGame.Enter();
         Assert.False(Active("Canvas/FailedPopup"));
-        TestGame.Wait(2);
+        TestGame.Wait(0.5f);
         Assert.True(Active("Canvas/FailedPopup"));
-        Assert.Equal("6", TestGame.Text("Canvas/FailedPopup/Score"));
+        Assert.Equal("30", TestGame.Text("Canvas/FailedPopup/Score"));
 
+        // Restart while the old game's last merges are still being handled.
+        TestGame.Wait(0.2f);
         TestGame.Call<GameFailed>("Canvas/FailedPopup", "OnClickRestart");
         TestGame.Wait(3);
         Assert.False(Active("Canvas/FailedPopup"));
@@ -54,9 +56,12 @@ public class PlayTests
         Assert.Equal("128", Box().goalNumber.text);
         Assert.Equal(1, PlayerPrefs.GetInt("EggUnlockIndex"));
         Assert.Equal("", PlayerPrefs.GetString("GameBalls"));
-        TestGame.Drop(540);
-        TestGame.Wait(1.5f);
-        Assert.Single(TestGame.Pile());
+        // The chain's third combo opened a red envelope, which is closed before play goes on.
+        TestGame.Call<OpenRedEvelope>("Canvas/OpenRedPopup", "OnClickCLose");
+        int score = int.Parse(TestGame.Text("Canvas/GameUI/Score"));
+        Merge(540);
+        Assert.Equal(2, Assert.Single(TestGame.Pile()).orderIndex);
+        Assert.Equal(score + 2, int.Parse(TestGame.Text("Canvas/GameUI/Score")));
         TestGame.NoErrors();
     }
 
@@ -368,6 +373,20 @@ public class PlayTests
     {
         List<string> pile = Column();
         pile.AddRange(new[] { Egg(1, -300, -610), Egg(1, -300, -530), Egg(2, 300, -600), Egg(2, 300, -500) });
+        return pile;
+    }
+
+    /// <summary>The column with a stack of tiers 1, 1, 2, 3, 4, 5 on its left, which merges in a chain.</summary>
+    private static List<string> ChainOnColumn()
+    {
+        List<string> pile = Column();
+        float y = -650;
+        foreach (int tier in new[] { 1, 1, 2, 3, 4, 5 })
+        {
+            float size = (0.6f + 0.1f * tier) * 100;
+            pile.Add(Egg(tier, -300, y + size / 2 + 5));
+            y += size + 5;
+        }
         return pile;
     }
 
