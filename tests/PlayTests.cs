@@ -380,25 +380,25 @@ public class PlayTests
     private static List<string> ChainOnColumn()
     {
         List<string> pile = Column();
-        float y = -650;
-        foreach (int tier in new[] { 1, 1, 2, 3, 4, 5 })
-        {
-            float size = (0.6f + 0.1f * tier) * 100;
-            pile.Add(Egg(tier, -300, y + size / 2 + 5));
-            y += size + 5;
-        }
+        pile.AddRange(Stack(-300, new[] { 1, 1, 2, 3, 4, 5 }));
         return pile;
     }
 
     /// <summary>A column of tiers 13 to 7 in the box middle, whose top egg rests in the fail line.</summary>
     private static List<string> Column()
     {
+        return Stack(0, Enumerable.Range(7, 7).Reverse());
+    }
+
+    /// <summary>Eggs of the tiers, bottom first, stacked on the box floor at x, each resting on the one below.</summary>
+    private static List<string> Stack(float x, IEnumerable<int> tiers)
+    {
         List<string> eggs = new List<string>();
         float y = -650;
-        for (int tier = 13; tier >= 7; tier--)
+        foreach (int tier in tiers)
         {
             float size = (0.6f + 0.1f * tier) * 100;
-            eggs.Add(Egg(tier, 0, y + size / 2 + 5));
+            eggs.Add(Egg(tier, x, y + size / 2 + 5));
             y += size + 5;
         }
         return eggs;
