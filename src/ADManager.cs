@@ -164,7 +164,7 @@ public class ADManager : MonoBehaviour
 
     /// <summary>
     /// Runs one callback for the result, then loads the next video either way. The callbacks are
-    /// kept for the next result.
+    /// dropped, so a later load failure runs none of them.
     /// </summary>
     public void FinishRewardVideo(bool success)
     {
@@ -182,6 +182,8 @@ public class ADManager : MonoBehaviour
                 failedCallback();
             }
         }
+        rewardVideoCallback = null;
+        failedCallback = null;
         LoadRewardVideo();
     }
 

@@ -2,8 +2,8 @@ using AnyThinkAds.Api;
 using UnityEngine;
 
 /// <summary>
-/// Only the click event does anything. It is reported to AndroidManager as an interstitial
-/// impression with an empty argument.
+/// The click event is reported to AndroidManager as an interstitial impression with an empty
+/// argument, and a closed interstitial is reloaded.
 /// </summary>
 public class ATInterstitialCallBackListener : ATInterstitialAdListener
 {
@@ -14,7 +14,8 @@ public class ATInterstitialCallBackListener : ATInterstitialAdListener
 
     public void onInterstitialAdClose(string unitId, ATCallbackInfo callbackInfo)
     {
-        
+        // A shown interstitial is used up; the next one is loaded for the next show.
+        ADManager.mInstance.LoadIntersitital();
     }
 
     public void onInterstitialAdEndPlayingVideo(string unitId, ATCallbackInfo callbackInfo)

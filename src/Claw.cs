@@ -71,7 +71,7 @@ public class Claw : MonoBehaviour {
         // The egg in the claw only shows the catch; with its collider on it would meet the egg it
         // replaces, still there until the end of the frame, and merge with it.
         ball.GetComponent<PolygonCollider2D>().enabled = false;
-        ball.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+        ball.transform.rotation = Quaternion.identity;
         ball.transform.parent = this.transform;
         ball.transform.localPosition = eggPos.transform.localPosition;
         ball.transform.localScale = new Vector3(100f, 100f, 100f);

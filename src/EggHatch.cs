@@ -91,7 +91,6 @@ public class EggHatch : MonoBehaviour {
             GameData.mInstance.SetPlayerGold(-price);
             GameUI.mInstance.SetGoldNumber();
             GameUI.mInstance.FinishOpenEgg(posID,eggIndex);
-            OnClickClose();
         }
         else
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 using UnityEngine;
 
@@ -178,8 +179,8 @@ public class GameData : MonoBehaviour
             int factor1 = (int)json[i]["factor1"];
 
             // factor2 must be stored as a JSON string such as "1.5", because a JSON number fails
-            // the string cast.
-            Single factor2 = Single.Parse((string)json[i]["factor2"]);
+            // the string cast. The table's dot is read as the decimal point in every culture.
+            Single factor2 = Single.Parse((string)json[i]["factor2"], CultureInfo.InvariantCulture);
             string egg_1 = (string)json[i]["Egg_1"];
             string egg_2 = (string)json[i]["Egg_2"];
             string egg_3 = (string)json[i]["Egg_3"];
@@ -334,7 +335,7 @@ public class GameData : MonoBehaviour
         if (tem_time.Length > 0)
         {
             DateTime now_temp = DateTime.Now;
-            DateTime last_temp = DateTime.Parse(tem_time);
+            DateTime last_temp = DateTime.Parse(tem_time, CultureInfo.InvariantCulture);
             TimeSpan last_span = new TimeSpan(last_temp.Ticks);
             TimeSpan curr_span = new TimeSpan(now_temp.Ticks);
             // Duration makes the result the absolute gap, so the order of the two times does not
@@ -350,9 +351,9 @@ public class GameData : MonoBehaviour
     public void SetOpenEggLeftTime(int index)
     {
         DateTime currTime = DateTime.Now;
-        // Written with DateTime.ToString and read back with DateTime.Parse, both in the current
-        // culture format.
-        String temp_str = currTime.ToString();
+        // Written with DateTime.ToString and read back with DateTime.Parse, both in the invariant
+        // culture format, so a change of the device's language or region reads the same time.
+        String temp_str = currTime.ToString(CultureInfo.InvariantCulture);
         PlayerPrefs.SetString("OpenEggTime" + index, temp_str);
     }
 

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System;
+using System.Globalization;
 using LitJson;
 using DG.Tweening.Core;
 
@@ -185,13 +186,17 @@ public class GameScene : MonoBehaviour
                                 {
                                     Sequence sqr = DOTween.Sequence();
                                     // After the magnet rises to y = 300, currMagent is cleared so
-                                    // later touches can no longer move it.
+                                    // later touches can no longer move it; a second release during
+                                    // the rise finds it cleared.
                                     sqr.Append(currMagent.transform.DOLocalMoveY(300, 1f));
                                     sqr.AppendCallback(() =>
                                     {
-                                        currMagent.GetComponent<SpecialBall>().ShowMagentLoopAnimation();
-                                        CheckMagent(currMagent);
-                                        currMagent = null;
+                                        if (currMagent != null)
+                                        {
+                                            currMagent.GetComponent<SpecialBall>().ShowMagentLoopAnimation();
+                                            CheckMagent(currMagent);
+                                            currMagent = null;
+                                        }
                                     });
                                     sqr.Play();
                                 }
@@ -497,11 +502,11 @@ public class GameScene : MonoBehaviour
 
     public Quaternion QuaternionParse(string name)
     {
-        // This expects the four-value Quaternion.ToString form in brackets, and float.Parse throws
-        // if any part does not parse.
+        // This expects the four-value Quaternion.ToString form in brackets, which writes a dot in
+        // every culture, and float.Parse throws if any part does not parse.
         name = name.Replace("(", "").Replace(")", "");
         string[] value = name.Split(',');
-        return new Quaternion(float.Parse(value[0]), float.Parse(value[1]), float.Parse(value[2]), float.Parse(value[3]));
+        return new Quaternion(float.Parse(value[0], CultureInfo.InvariantCulture), float.Parse(value[1], CultureInfo.InvariantCulture), float.Parse(value[2], CultureInfo.InvariantCulture), float.Parse(value[3], CultureInfo.InvariantCulture));
     }
 
 
@@ -516,9 +521,9 @@ public class GameScene : MonoBehaviour
         string[] s_values = p_sVec3.Trim(' ').Split(',');
         if (s_values != null && s_values.Length == 3)
         {
-            float x = float.Parse(s_values[0]);
-            float y = float.Parse(s_values[1]);
-            float z = float.Parse(s_values[2]);
+            float x = float.Parse(s_values[0], CultureInfo.InvariantCulture);
+            float y = float.Parse(s_values[1], CultureInfo.InvariantCulture);
+            float z = float.Parse(s_values[2], CultureInfo.InvariantCulture);
             return new Vector3(x, y, z);
         }
         return Vector3.zero;
@@ -550,7 +555,7 @@ public class GameScene : MonoBehaviour
 
         ball.GetComponent<Ball>().resetInfo();
         ball.GetComponent<Ball>().orderIndex = index;
-        ball.transform.rotation = new Quaternion(0, 0, 0, 0);
+        ball.transform.rotation = Quaternion.identity;
         ball.transform.parent = ballsNode.transform;
         ball.transform.localPosition = new Vector3(0, 600, 0);
         ball.transform.localScale = new Vector3(100, 100, 100);
@@ -578,7 +583,7 @@ public class GameScene : MonoBehaviour
         ball.GetComponent<Ball>().resetInfo();
 
         ball.GetComponent<Ball>().orderIndex = index;
-        ball.transform.rotation = new Quaternion(0, 0, 0, 0);
+        ball.transform.rotation = Quaternion.identity;
         ball.transform.parent = ballsNode.transform;
         ball.transform.position = pos;
         ball.transform.localScale = new Vector3(100, 100, 100);
@@ -1115,9 +1120,8 @@ public class GameScene : MonoBehaviour
         {
             Destroy(currBall);
             currBall = null;
-            // Stopping all coroutines also cancels a pending NextCreate, so no egg is spawned
-            // while the claw is active.
-            StopAllCoroutines();
+            // A pending NextCreate sees clawMode and spawns no egg while the claw is active; the
+            // merges, the fail check and a level win go on.
         }
     }
 

@@ -39,6 +39,7 @@ public class GameUI : MonoBehaviour {
 	private int score;
 	private int pointCount = 30;
 	private int tipTimes;
+	private int tipRound;
 	private bool openEggFlag;
 
 	void Start () {
@@ -84,8 +85,7 @@ public class GameUI : MonoBehaviour {
         eggOpen[0].GetComponent<Stick>().initStick();
 		eggOpen [1].GetComponent<Stick> ().initStick ();
 		eggOpen [2].GetComponent<Stick> ().initStick ();
-		// Adding zero redraws the hatch bar from the stored energy. On the very first call this
-		// also consumes the one-time 30-point first-egg threshold.
+		// Adding zero redraws the hatch bar from the stored energy.
 		SetEggEnergy (0);   
         setLevelInfo();
         ShowMyBalance();
@@ -180,12 +180,11 @@ public class GameUI : MonoBehaviour {
     public void SetEggEnergy(int score){
 
         int eggEnergy;
-        // Until this key is set, the first egg needs only 30 energy. The key is set as soon as it
-        // is read, so every later call uses GameData.EggEnergy.
+        // Until this key is set, the first egg needs only 30 energy. The key is set when that egg
+        // is given, so every later egg needs GameData.EggEnergy.
         if (PlayerPrefs.GetInt("FirstEggEnergy", 0) == 0)
         {
             eggEnergy = 30;
-            PlayerPrefs.SetInt("FirstEggEnergy", 1);
         }
         else {
             eggEnergy = GameData.mInstance.EggEnergy;
@@ -194,6 +193,7 @@ public class GameUI : MonoBehaviour {
         // threshold of 30 hatches an egg.
         int currScre = GameData.mInstance.GetCurrEggEnergy() + score;
         if (currScre >= eggEnergy) {
+            PlayerPrefs.SetInt("FirstEggEnergy", 1);
             GameData.mInstance.SetCurrEggEnergy(score);
             hatchProgress.GetComponent<RectTransform>().sizeDelta = new Vector2(371, hatchProgress.GetComponent<RectTransform>().sizeDelta.y);
             //获取宝石蛋出现几率
@@ -244,7 +244,7 @@ public class GameUI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Builds line_pointList as pointCount samples of a degree-5 Bezier through the six gainPos
+	/// Builds line_pointList as pointCount + 1 samples of a degree-5 Bezier through the six gainPos
 	/// points, using repeated Lerp steps (de Casteljau).
 	/// </summary>
 	public void PlayGoldAnimation(){
@@ -270,9 +270,9 @@ public class GameUI : MonoBehaviour {
         for (int i = 1; i < point_tranList.Count-2; i++) {
 			point_tranList [i].localPosition = new Vector3 (point_tranList [i].localPosition.x + ran_y, point_tranList [i].localPosition.y, point_tranList [i].localPosition.z);  
 		}
-		// t runs 0 to pointCount-1, so the curve stops one step short of t=1 and the last point
-		// sits just before the final control point. Needs at least six points.
-		for(int t=0;point_tranList.Count!=0&&t<pointCount;t++) //pointCount为要显示的曲线点数  
+		// t runs 0 to pointCount, so the curve ends at t=1 on the final control point. Needs at
+		// least six points.
+		for(int t=0;point_tranList.Count!=0&&t<=pointCount;t++) //pointCount为要显示的曲线点数  
 		{    
 			//根据点P0,P1和P2计算位置
 			Vector3 P0P1=Vector3.Lerp  (point_tranList[0].position,point_tranList[1].position,t/(float)pointCount);//P0,P1之线性插值点  
@@ -370,11 +370,12 @@ public class GameUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Counts 1 to 5 select combo0 to combo4 and 6 and above select combo5. Child combo0 is not
-    /// hidden first, and num below 1 gives the name "combo", which must exist as a child.
+    /// Counts 1 to 5 select combo0 to combo4 and 6 and above select combo5, each hidden first. num
+    /// below 1 gives the name "combo", which must exist as a child.
     /// </summary>
     public void ShowCombo(int num) {
         string name = "combo";
+        comboText.transform.Find("combo0").gameObject.SetActive(false);
         comboText.transform.Find("combo1").gameObject.SetActive(false);
         comboText.transform.Find("combo2").gameObject.SetActive(false);
         comboText.transform.Find("combo3").gameObject.SetActive(false);
@@ -471,13 +472,15 @@ public class GameUI : MonoBehaviour {
 
     /// <summary>
     /// The first tip plays 3 s after the start, the rest every 13 s while openEggFlag holds. Each
-    /// cycle starts a new coroutine and then falls into the 13 s branch as well.
+    /// cycle starts a new coroutine and then falls into the 13 s branch as well. A tip of an
+    /// earlier round plays no more once StopShowTipAnim has moved the round on.
     /// </summary>
     IEnumerator showTipAnim(){
+        int round = tipRound;
         if (tipTimes == 0)
         {
             yield return new WaitForSeconds(3);
-            if (openEggFlag)
+            if (openEggFlag && round == tipRound)
             {
                 openEggTip.GetComponent<Animation>().Play();
                 tipTimes++;
@@ -486,7 +489,7 @@ public class GameUI : MonoBehaviour {
         }
         if (tipTimes > 0) {
             yield return new WaitForSeconds(13);
-            if (openEggFlag)
+            if (openEggFlag && round == tipRound)
             {
                 openEggTip.GetComponent<Animation>().Play();
                 tipTimes++;
@@ -497,8 +500,9 @@ public class GameUI : MonoBehaviour {
 
     public void StopShowTipAnim() {
         // StopCoroutine with a new enumerator does not stop coroutines already running; they keep
-        // waiting and end once openEggFlag is false.
+        // waiting and, with the round moved on, end without playing.
         StopCoroutine(showTipAnim());        
+        tipRound++;
         openEggFlag = false;
         tipTimes = 0;
         openEggTip.SetActive(false);

@@ -28,12 +28,11 @@ public class Grab : MonoBehaviour
             return;
         }
         int totalScore = 0;
-        // The very first fill only needs 30 energy; the flag is stored so later fills use
-        // GameData.EggEnergy.
+        // The very first fill only needs 30 energy; the flag is stored when it fills, so later
+        // fills use GameData.EggEnergy.
         if(PlayerPrefs.GetInt("FirstEggEnergy", 0) == 0)
         {
             totalScore = 30;
-            PlayerPrefs.SetInt("FirstEggEnergy", 1);
         }
         else
         {
@@ -42,6 +41,7 @@ public class Grab : MonoBehaviour
         int getScore = GameData.mInstance.GetCurrEggEnergy();
         if(getScore + score >= totalScore)
         {
+            PlayerPrefs.SetInt("FirstEggEnergy", 1);
             GameData.mInstance.SetCurrEggEnergy(score);
             imageNode.SetActive(true);
             // A mask height of 0 shows the meter as completely full.

@@ -144,7 +144,8 @@ public class UIManager : MonoBehaviour
         if (secondPopupFlag)
         {
             secondPopupFlag = false;
-            if (eggOpenPopup.activeSelf)
+            // The egg popup is an overlay only as a detail; as the current dialog it stays.
+            if (eggOpenPopup.activeSelf && currPopup != eggOpenPopup)
             {
                 DG.Tweening.Sequence sequence = DG.Tweening.DOTween.Sequence();
                 sequence.AppendInterval(0.5f);
@@ -293,8 +294,8 @@ public class UIManager : MonoBehaviour
         currPopup.SetActive(true);
         if (getGold)
         {
-            // With a nonzero goldnum that amount is shown and saved. Otherwise the reward and the
-            // stored value are both the current gold, so the total stays as it is.
+            // With a nonzero goldnum that amount is shown and added to the saved gold; otherwise a
+            // random amount from getGold is.
             int gold = GameData.mInstance.getGold();
             if (goldnum > 0)
             {

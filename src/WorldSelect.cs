@@ -296,12 +296,12 @@ public class WorldSelect : MonoBehaviour
             // Main level must be raised before InitWorld, which otherwise sees the world as still
             // locked.
             GameData.mInstance.SetMainLevel(currWorldID);
-            // InitWorld reads the saved current world, so the view is rebuilt around that one
-            // while currWorldID is saved afterwards.
+            // InitWorld reads the saved current world, so the unlocked world is saved first and the
+            // view is rebuilt around it.
+            GameData.mInstance.SetCurrWorld(currWorldID);
             InitWorld();
 
             ClearWorldProgress();
-            GameData.mInstance.SetCurrWorld(currWorldID);
             GameScene.mIntances.RecreateWorld(currWorldID);
             GameScene.mIntances.selectWorldFlag = false;
 

@@ -98,6 +98,23 @@ public class AndroidTests
         Assert.Equal(0, PlayerPrefs.GetInt("OpeningEgg1", 1));
         Assert.Equal(1, PlayerPrefs.GetInt("AdsNum", 0));
         Assert.Contains("OnEventRewardAdReward egg_open", UnityPlayerActivity.Current.Calls);
+
+        // A later reload that fails belongs to no show.
+        ATRewardedVideo.Instance.Listener.onRewardedVideoAdLoadFail("video", "-1", "no fill");
+        TestGame.Wait(0.2f);
+        Assert.False(TestGame.Find("Canvas/MessagePopup").activeSelf);
+
+        // A failed coin double leaves the egg's popup open under its message.
+        ATRewardedVideo.Instance.FailNextPlay = true;
+        TestGame.Call<EggOpen>("Canvas/EggOpenPopup", "OnClickAdsDouble");
+        TestGame.Wait(0.2f);
+        Assert.Equal("播放失败", TestGame.Text("Canvas/MessagePopup/Message"));
+        TestGame.Call<Message>("Canvas/MessagePopup", "OnClickCloseBtn");
+        TestGame.Wait(1);
+        Assert.True(TestGame.Find("Canvas/EggOpenPopup").activeSelf);
+        TestGame.Call<EggOpen>("Canvas/EggOpenPopup", "OnClickClose");
+        TestGame.Wait(1);
+        Assert.False(UIManager.mInstance.HasPopup());
         TestGame.NoErrors();
     }
 
@@ -149,6 +166,9 @@ public class AndroidTests
         Assert.Equal(1, ATInterstitialAd.Instance.ShowCount);
         Assert.Equal(1, ATNativeAd.Instance.ImpressionCount);
         Assert.Equal(921, ATNativeAd.Instance.RenderedView.config.parentProperty.y);
+        TestGame.Call<ADManager>("Canvas/Managers/ADManager", "ShowIntersitital");
+        TestGame.Wait(0.1f);
+        Assert.Equal(2, ATInterstitialAd.Instance.ShowCount);
 
         ATNativeAd.Instance.CloseButtonClick("native");
         TestGame.Wait(0.1f);

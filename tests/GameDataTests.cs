@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +17,17 @@ public class GameDataTests
         data.lockCollections = new List<int>();
         data.allCollections = new List<int>();
         PlayerPrefs.SetInt("ColectionItem1", 1);
-        go.SetActive(true);
+        // A device whose language writes a decimal comma reads the tables' dots all the same.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            go.SetActive(true);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
 
         Assert.Equal(78, data.eggcConfig.Count);
         Assert.Equal(6, data.sceneConfig.Count);

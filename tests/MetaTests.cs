@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -43,7 +44,7 @@ public class MetaTests
     private static string[] Hatching(int ago, int all, params string[] more)
     {
         return new[] { "OpeningEgg1", "1", "OpeningEggOrder1", "2", "AllEggTime1", all.ToString(),
-            "OpenEggTime1", DateTime.Now.AddSeconds(-ago).ToString() }.Concat(more).ToArray();
+            "OpenEggTime1", DateTime.Now.AddSeconds(-ago).ToString(CultureInfo.InvariantCulture) }.Concat(more).ToArray();
     }
 
     private static void Merge()
@@ -83,9 +84,11 @@ public class MetaTests
     [Fact]
     public void AFullEnergyBarGivesAnEggThatHatchesIntoACollectible()
     {
-        Start("CurrEggEnergy", "98", "FirstEggEnergy", "1", "PlayerGuide3", "0");
+        // A new game's first egg needs 30 energy; the bar drawn at the start does not use that up.
+        Start("CurrEggEnergy", "28", "PlayerGuide3", "0");
         TestGame.Enter();
         Merge();
+        Assert.Equal(1, PlayerPrefs.GetInt("FirstEggEnergy"));
         Assert.True(On("Canvas/PlayerGuidePopup/Guide3"));
         TestGame.Tap(540, 900);
         TestGame.Wait(1);
@@ -102,7 +105,7 @@ public class MetaTests
         TestGame.Wait(1);
         Assert.Matches("^00:00:(10|09)$", Text(S1 + "/Egg/CollectBtn/OpenTime"));
 
-        PlayerPrefs.SetString("OpenEggTime1", DateTime.Now.AddSeconds(-100).ToString());
+        PlayerPrefs.SetString("OpenEggTime1", DateTime.Now.AddSeconds(-100).ToString(CultureInfo.InvariantCulture));
         TestGame.Wait(1.1f);
         Assert.Equal("已完成", Text(S1 + "/Egg/CollectBtn/OpenTime"));
         Assert.Contains("EggHatching", Sound().played);
@@ -114,6 +117,12 @@ public class MetaTests
         Assert.Equal(1, PlayerPrefs.GetInt("CollectNum"));
         Assert.False(On(S1 + "/Egg"));
         Assert.Equal(1, TestGame.Get<GameUI>(Game).getEmptyEggOpen());
+
+        // The tip for a finished egg stops with its open, also when the next egg starts hatching.
+        int tips = TestGame.Get<Animation>(Game + "/OpenEggTip").played.Count;
+        Call<GameUI>(Game, "StartOpenEgg", 1, 1);
+        TestGame.Wait(5);
+        Assert.Equal(tips, TestGame.Get<Animation>(Game + "/OpenEggTip").played.Count);
         TestGame.NoErrors();
     }
 
@@ -142,8 +151,10 @@ public class MetaTests
         Assert.Equal("18", Text(Hatch + "/GoldPrice"));
         Assert.Matches("^00:(09:5\\d|10:00)$", Text(Hatch + "/Countdown/OpenTime"));
 
+        int closes = Sound().played.Count(c => c == "PopupClose");
         Call<EggHatch>(Hatch, "OnClickGoldUnlock");
         TestGame.Wait(2);
+        Assert.Equal(closes + 1, Sound().played.Count(c => c == "PopupClose"));
         Assert.True(On(Open + "/EggPanel"));
         Assert.Equal("32", Text(Game + "/Gold"));
         Assert.False(On(S1 + "/Egg"));
@@ -226,11 +237,12 @@ public class MetaTests
     [Fact]
     public void CollectionShowsPagesAndTheDetailOfCollectedItemsOnly()
     {
-        Start("CollectNum", "1", "ColectionItem1", "1");
+        // Three items are enough for world 2; a detail viewed then stays open.
+        Start("CollectNum", "3", "ColectionItem1", "1");
         TestGame.Enter();
         Call<GameUI>(Game, "OnClickCollections");
         TestGame.Wait(1);
-        Assert.Equal("1/" + GameData.mInstance.collectionConfig.Count, Text(Col + "/CollectProgress"));
+        Assert.Equal("3/" + GameData.mInstance.collectionConfig.Count, Text(Col + "/CollectProgress"));
         CollectItem[] items = TestGame.Find(Col + "/ScrollView/Content").GetComponentsInChildren<CollectItem>();
         Assert.Equal(new[] { 0, 1, 2 }, items.Select(i => i.orderIndex));
         Assert.Equal(new[] { false, true, false }, items.Select(i => i.GetComponent<Image>().color.Equals(Color.white)));
@@ -240,7 +252,11 @@ public class MetaTests
         Assert.False(On(Open));
         items[1].OnClickItem();
         TestGame.Wait(1);
+        Assert.True(On(Open));
         Assert.Equal("蒲公英", Text(Open + "/EggPanel/EggName"));
+        Call<EggOpen>(Open, "OnClickClose");
+        TestGame.Wait(1);
+        Assert.True(On(Col));
 
         Call<CollectionPanel>(Col, "OnClickNextBtn", 2);
         items = TestGame.Find(Col + "/ScrollView/Content").GetComponentsInChildren<CollectItem>();
@@ -268,9 +284,9 @@ public class MetaTests
     }
 
     [Fact]
-    public void AnUnlockedWorldIsEnteredFromLevelOneAfterAsking()
+    public void AnUnlockedWorldIsPlayedAtOnceAndAnotherIsEnteredFromLevelOneAfterAsking()
     {
-        Start(Played.Concat(new[] { "CollectNum", "3" }).ToArray());
+        Start(Played.Concat(new[] { "CollectNum", "3", "PlayerLevel", "2" }).ToArray());
         Call<UIManager>(UI, "onClickEnterGame");
         TestGame.Wait(1);
         Call<WorldSelect>(World, "OnClickRight");
@@ -278,21 +294,25 @@ public class MetaTests
         Assert.Equal("收集<color=#1A94BF>3</color>个收集品解锁这个关卡", Text(World + "/LockNode/LockText"));
         Call<WorldSelect>(World, "OnClickUnlockBtn");
         Assert.Equal(2, PlayerPrefs.GetInt("MainPlayerLevel"));
+        Assert.Equal(2, PlayerPrefs.GetInt("CurrWorld"));
+        Assert.True(On(World + "/UnlockNode"));
         TestGame.Wait(1);
         Assert.Empty(TestGame.Pile());
         Assert.Equal(1, TestGame.Held().orderIndex);
+        Assert.NotNull(TestGame.Find("Canvas/GameScene/Levels/Level2_bg(Clone)"));
+        Assert.Equal("BGM2", Music());
 
         TestGame.Wait(1);
-        Call<WorldSelect>(World, "OnClickRight");
+        Call<WorldSelect>(World, "OnClickLeft");
         Call<WorldSelect>(World, "OnClickEnter");
         Assert.Equal("进入新关卡会从头开始游戏，是否确认？", Text(Msg + "/Message"));
         Call<Message>(Msg, "OnClickSure");
         TestGame.Wait(2);
         Assert.False(On(World));
         Assert.True(On(Game));
-        Assert.Equal(2, PlayerPrefs.GetInt("CurrWorld"));
-        Assert.StartsWith("Level2_bottom_1", TestGame.Find("Canvas/GameScene/Levels").GetComponentInChildren<Level>().name);
-        Assert.Equal("BGM2", Music());
+        Assert.Equal(1, PlayerPrefs.GetInt("CurrWorld"));
+        Assert.StartsWith("Level1_bottom_1", TestGame.Find("Canvas/GameScene/Levels").GetComponentsInChildren<Level>().Last().name);
+        Assert.Equal("BGM1", Music());
         TestGame.NoErrors();
     }
 
@@ -338,7 +358,7 @@ public class MetaTests
         Assert.False(On(World));
         Assert.Single(TestGame.Pile());
         Assert.Equal("BGM1", Music());
-        PlayerPrefs.SetString("OpenEggTime1", DateTime.Now.AddSeconds(-700).ToString());
+        PlayerPrefs.SetString("OpenEggTime1", DateTime.Now.AddSeconds(-700).ToString(CultureInfo.InvariantCulture));
         TestGame.Wait(1.1f);
         Assert.Equal("已完成", Text(S1 + "/Egg/CollectBtn/OpenTime"));
         TestGame.NoErrors();

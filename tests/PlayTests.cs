@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -121,7 +122,7 @@ public class PlayTests
         Assert.Equal(1, PlayerPrefs.GetInt("PlayerGuide2"));
 
         // The hatch in slot 1 started at the close; its start time is moved into the past.
-        PlayerPrefs.SetString("OpenEggTime1", DateTime.Now.AddSeconds(-60).ToString());
+        PlayerPrefs.SetString("OpenEggTime1", DateTime.Now.AddSeconds(-60).ToString(CultureInfo.InvariantCulture));
         TestGame.Wait(1.2f);
         Assert.Equal("已完成", TestGame.Text("Canvas/GameUI/Stick1/Egg/CollectBtn/OpenTime"));
         Assert.True(Active("Canvas/PlayerGuidePopup/Guide4"));
@@ -220,9 +221,19 @@ public class PlayTests
         Merge(840);
         TestGame.NoErrors();
 
-        TestGame.Start(false, prefs);
-        TestGame.Enter();
-        TestGame.Wait(1);
+        // The next start runs in a language that writes a decimal comma and another date order.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            TestGame.Start(false, prefs);
+            TestGame.Enter();
+            TestGame.Wait(1);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         File.Delete(prefs);
         Assert.False(Active("Canvas/PlayerGuidePopup"));
         Assert.Equal("50", TestGame.Text("Canvas/GameUI/Gold"));
@@ -290,6 +301,21 @@ public class PlayTests
         Assert.False(Active("Canvas/MessagePopup"));
         Assert.Null(Host.Find("Canvas/GameScene/Balls/egg_magnet(Clone)"));
         Assert.Equal(2, TestGame.Pile().Count);
+        Assert.NotNull(TestGame.Held());
+        TestGame.NoErrors();
+    }
+
+    [Fact]
+    public void TheClawCalledDuringAMergeLetsTheMergesFinish()
+    {
+        TestGame.Start(false, null, () => { Save("PlayerGuide1", 1, "PlayerGuide2", 1, "EggUnlockIndex", 3); Pile(Stack(-300, new[] { 1, 1, 2 })); });
+        TestGame.Call<UIManager>("Canvas/Managers/UIManager", "onClickEnterGame");
+        TestGame.Wait(1);
+        TestGame.Call<WorldSelect>("Canvas/WorldPopup", "OnClickEnter");
+        TestGame.Wait(0.1f);
+        Claw(840);
+        Assert.Equal(3, Assert.Single(TestGame.Pile()).orderIndex);
+        TestGame.Wait(2);
         Assert.NotNull(TestGame.Held());
         TestGame.NoErrors();
     }
