@@ -20,8 +20,8 @@ public class ATRewardCallBackListener : ATRewardedVideoListener
 
     public void onRewardedVideoAdLoadFail(string unitId, string code, string message)
     {
-        // A failed load also runs the failure callback, which reloads again, so repeated load
-        // failures keep retrying.
+        // A failed load runs the failure callback of a show still waiting for its result, and
+        // reloads again, so repeated load failures keep retrying.
         ADManager.mInstance.FinishRewardVideo(false);
     }
 

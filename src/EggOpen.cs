@@ -67,9 +67,9 @@ public class EggOpen : MonoBehaviour
             var scene = GameData.mInstance.getSceneItem(GameData.mInstance.GetCurrWorld() + 1);
             var total = GameData.mInstance.GetCollectionNum();
             var need = scene.RequireCollection;
+            newworldInfo.text = "再收集<color=#BF3957>" + (need - total).ToString() + "</color>个收集品解锁新场景";
             // Only the text: the unlock popup fires once, from ShowCollectItem, on the collectible
             // that reaches the requirement.
-            newworldInfo.text = "再收集<color=#BF3957>" + (need - total).ToString() + "</color>个收集品解锁新场景";
         }
         else
         {
