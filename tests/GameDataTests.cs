@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -18,16 +17,7 @@ public class GameDataTests
         data.allCollections = new List<int>();
         PlayerPrefs.SetInt("ColectionItem1", 1);
         // A device whose language writes a decimal comma reads the tables' dots all the same.
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
-        {
-            go.SetActive(true);
-        }
-        finally
-        {
-            CultureInfo.CurrentCulture = culture;
-        }
+        TestGame.InGerman(() => go.SetActive(true));
 
         Assert.Equal(78, data.eggcConfig.Count);
         Assert.Equal(6, data.sceneConfig.Count);

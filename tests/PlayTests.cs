@@ -222,18 +222,12 @@ public class PlayTests
         TestGame.NoErrors();
 
         // The next start runs in a language that writes a decimal comma and another date order.
-        CultureInfo culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
+        TestGame.InGerman(() =>
         {
             TestGame.Start(false, prefs);
             TestGame.Enter();
             TestGame.Wait(1);
-        }
-        finally
-        {
-            CultureInfo.CurrentCulture = culture;
-        }
+        });
         File.Delete(prefs);
         Assert.False(Active("Canvas/PlayerGuidePopup"));
         Assert.Equal("50", TestGame.Text("Canvas/GameUI/Gold"));

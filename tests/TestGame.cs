@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -123,6 +124,21 @@ public static class TestGame
             }
         }
         return null;
+    }
+
+    /// <summary>Runs the steps in a language that writes a decimal comma and the day before the month.</summary>
+    public static void InGerman(System.Action steps)
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            steps();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     public static void NoErrors()
